@@ -1,0 +1,18 @@
+using UnityEngine;
+
+static public class CameraExtensions
+{
+    /// <summary>
+    /// Visible area of an orthographic camera, centred on it with zero depth. Size 5 at 16:9 gives
+    /// 17.78 by 10.
+    /// </summary>
+    public static Bounds OrthographicBounds(this Camera camera)
+    {
+        float screenAspect = (float)Screen.width / (float)Screen.height;
+        float cameraHeight = camera.orthographicSize * 2;
+        Bounds bounds = new Bounds(
+            camera.transform.position,
+            new Vector3(cameraHeight * screenAspect, cameraHeight, 0));
+        return bounds;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component, presumably used only as a marker.
+/// </summary>
+public class FishPos : MonoBehaviour
+{
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Obdevel;
+
+public class NextGiftTimer : MonoBehaviour {
+	/// <summary>
+	/// The timer label.
+	/// </summary>
+	public Text m_text;
+    /// <summary>
+    /// Start this instance.
+    /// </summary>
+    void Start(){
+		NotificationSystem.Subscribe(this);
+		UpdateDisplay();
+	}
+
+    /// <summary>
+    /// Updates the display.
+    /// </summary>
+    void UpdateDisplay(){
+
+		// Same difference as GiftSystem.RemainingTime, but nothing is hidden at zero, so an
+		// overdue value is formatted as is.
+		int now=Obdevel.Utils.Timestamp();
+		int remaining=Game.User.m_nextGiftTimestamp-now;
+		if(m_text!=null){
+			m_text.text=LanguageManager.GetStringForKey("gift.next").Replace("[T]",Obdevel.Utils.FormatTime(remaining));
+		}
+	}
+
+    /// <summary>
+    /// Update this instance.
+    /// </summary>
+    void Update(){
+		UpdateDisplay();
+	}
+}
