@@ -87,7 +87,7 @@ public class BoidController : MonoBehaviour
             // With no selected skin, the player flock uses a random one.
             SkinSetting setting = Game.User.SkinSelected;
             if (setting == null)
-                setting = RandomSkin.GetRandom();
+                setting = RandomSkin.GetRandom(false, false);
 
             Generate(m_defaultFlockSize, setting);
         }

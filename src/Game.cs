@@ -208,7 +208,10 @@ public class Game : MonoBehaviour
         // GameController sets m_newBestScore before publishing, so only a beaten best score is
         // overwritten.
         if (p_event.m_newBestScore)
+        {
             _user.m_bestScore = p_event.m_score;
+            NotificationSystem.Publish(new BestScoreUpdateEvent());
+        }
 
         // Save user data
         SaveUser();

@@ -1,0 +1,7 @@
+public enum BlurMode
+{
+    NoBlur,
+    Normal,
+    Desaturate,
+    Dark
+}

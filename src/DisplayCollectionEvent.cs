@@ -1,0 +1,6 @@
+/// <summary>
+/// Published when the collection opens or closes, so alerts refresh.
+/// </summary>
+public class DisplayCollectionEvent
+{
+}

@@ -1,0 +1,5 @@
+public enum DoubleRewardType
+{
+    Gift,
+    Mission
+}

@@ -1,0 +1,6 @@
+public enum InfoIcon
+{
+    None,
+    Success,
+    Fail
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Label of the capture feedback.
+/// </summary>
+public class ScoreIncrementDisplay : MonoBehaviour
+{
+    public Text m_text;
+
+    public void SetText(string p_text)
+    {
+        m_text.text = p_text;
+    }
+}

@@ -1,0 +1,7 @@
+public enum SkinUnlockType
+{
+    Minigame,
+    Pay,
+    Promotion,
+    Special
+}
