@@ -70,9 +70,11 @@ public class GoogleAnalyticsV4 : UnityEngine.MonoBehaviour
 {
     public static GoogleAnalyticsV4 instance;
 
+    // The game creates the tracker once, so it is kept across scene loads.
     private void Awake()
     {
         instance = this;
+        DontDestroyOnLoad(gameObject);
     }
 
     public void LogEvent(EventHitBuilder builder)

@@ -200,8 +200,21 @@ namespace UnityEngine
                 Object mapped;
                 return p_map.TryGetValue(asObject, out mapped) ? mapped : asObject;
             }
+            if (p_value is Delegate)
+            {
+                // Listeners on components inside the copy call the copies.
+                Delegate result = null;
+                foreach (Delegate d in ((Delegate)p_value).GetInvocationList())
+                {
+                    Object target = d.Target as Object;
+                    Object mapped;
+                    bool inside = !ReferenceEquals(target, null) && p_map.TryGetValue(target, out mapped);
+                    result = Delegate.Combine(result, inside ? Delegate.CreateDelegate(d.GetType(), p_map[target], d.Method) : d);
+                }
+                return result;
+            }
             Type type = p_value.GetType();
-            if (type.IsValueType || p_value is string || p_value is Delegate || p_depth > 8)
+            if (type.IsValueType || p_value is string || p_depth > 8)
             {
                 return p_value;
             }
