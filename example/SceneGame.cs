@@ -9,11 +9,11 @@ using UnityStandardAssets.ImageEffects;
 public static partial class Scenes
 {
     /// The systems and cameras of a scene. The persistent ones (Game with the save key, audio,
-    /// sign-in) are built in SceneGame only: they are kept from there, and a second copy of the
-    /// save key would make its Singleton destroy both.
+    /// sign-in) are built by the first SceneGame load only: they are kept from there, and a second
+    /// copy of the save key would make its Singleton destroy both.
     static Transform Systems(bool p_persistent, float p_cameraSize, out Camera p_main)
     {
-        if (p_persistent)
+        if (p_persistent && Object.FindObjectsOfType(typeof(Game)).Length == 0)
         {
             GameObject persistent = Obj("Game");
             persistent.AddComponent<CryptoSystem>().m_keyLocal = Key;

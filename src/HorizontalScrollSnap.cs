@@ -69,7 +69,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
 
 	public void GoToScreen (int screenIndex)
 	{
-		if (screenIndex <= _screens && screenIndex >= 0) 
+		if (screenIndex < _screens && screenIndex >= 0) 
 		{
 			// Jumps without easing, and the target comes from _positions, so the page lookup below
 			// finds it.
