@@ -199,8 +199,9 @@ public static partial class Scenes
         NewBadge.AddComponent<FollowTarget>();
 
         // Reward popups: gift, mission, ad reward.
+        // Their currency label is written by the claim and raised by the update that follows.
         GiftPopup = PopupPrefab("GiftPopup");
-        Currency(GiftPopup, Label("GiftPopupCurrency", GiftPopup.transform));
+        Currency(GiftPopup, Label("GiftPopupCurrency", GiftPopup.transform)).m_disableInit = true;
         GiftPopup.AddComponent<RewardDisplay>().m_reward = Label("GiftPopupReward", GiftPopup.transform);
         GiftController gift = GiftPopup.AddComponent<GiftController>();
         gift.m_animation = GiftPopup.AddComponent<Animation>();
@@ -210,7 +211,7 @@ public static partial class Scenes
         gift.m_buttonDoubleReward = DoubleRewardButton(gift.m_buttonRoot.transform, DoubleRewardType.Gift);
 
         MissionPopup = PopupPrefab("MissionPopup");
-        Currency(MissionPopup, Label("MissionPopupCurrency", MissionPopup.transform));
+        Currency(MissionPopup, Label("MissionPopupCurrency", MissionPopup.transform)).m_disableInit = true;
         MissionView(MissionPopup, "MissionPopup");
         LocalizedText title = Ui("MissionPopupTitle", MissionPopup.transform).AddComponent<LocalizedText>();
         title.text = "mission.success";
@@ -225,7 +226,7 @@ public static partial class Scenes
         mission.m_next.AddComponent<NextMissionTimer>().m_text = Label("NextMissionText", mission.m_next.transform);
 
         AdRewardPopup = PopupPrefab("AdRewardPopup");
-        Currency(AdRewardPopup, Label("AdRewardPopupCurrency", AdRewardPopup.transform));
+        Currency(AdRewardPopup, Label("AdRewardPopupCurrency", AdRewardPopup.transform)).m_disableInit = true;
         AdRewardPopup.AddComponent<RewardDisplay>().m_reward = Label("AdRewardPopupReward", AdRewardPopup.transform);
         AdRewardController adReward = AdRewardPopup.AddComponent<AdRewardController>();
         adReward.m_animation = AdRewardPopup.AddComponent<Animation>();
@@ -244,12 +245,14 @@ public static partial class Scenes
         MissionStack(over.m_bottom.transform, false);
         over.m_menu = Ui("GameOverMenu", GameOverScreen.transform);
         Text score = Label("GameOverScore", over.m_menu.transform);
-        score.gameObject.AddComponent<NumberAnimation>().m_text = score;
+        over.m_score = score.gameObject.AddComponent<NumberAnimation>();
+        over.m_score.m_text = score;
         Loader(Button("ButtonRetry", over.m_menu.transform), "SceneGame");
         over.m_bestScore = Ui("NewBestScore", GameOverScreen.transform);
         over.m_bestScore.AddComponent<BestScoreDisplay>().m_text = Label("NewBestScoreText", over.m_bestScore.transform);
         ScreenshotController share = Button("ButtonShareScore", over.m_bestScore.transform).AddComponent<ScreenshotController>();
         share.m_view = ShareScoreView;
+        Button("ButtonCloseBestScore", over.m_bestScore.transform, true);
     }
 
     static MissionStackDisplay MissionStack(Transform p_parent, bool p_titleAlways)

@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
 using Object = UnityEngine.Object;
 
 public static class Program
@@ -93,6 +94,16 @@ public static class Program
                         Console.WriteLine("  " + text.name + ": " + text.text);
                     }
                 }
+                Console.WriteLine("  blur: " + string.Join(", ", Object.FindObjectsOfType(typeof(BlurOptimized)).Concat(Object.FindObjectsOfType(typeof(BlurBrightness)))
+                    .Cast<Behaviour>().Select(b => b.name + " " + b.GetType().Name + (b.enabled ? " on" : " off"))));
+                foreach (CopyWidthLayout copy in Object.FindObjectsOfType(typeof(CopyWidthLayout)))
+                {
+                    Console.WriteLine("  " + copy.name + " width " + ((RectTransform)copy.transform).rect.width.ToString("0.##", CultureInfo.InvariantCulture));
+                }
+                foreach (ScrollRect scroll in Object.FindObjectsOfType(typeof(ScrollRect)))
+                {
+                    Console.WriteLine("  " + scroll.name + " content at x " + scroll.content.localPosition.x.ToString("0.##", CultureInfo.InvariantCulture));
+                }
                 Console.WriteLine("  buttons: " + string.Join(", ", Object.FindObjectsOfType(typeof(AudioClick)).Select(b => b.name)));
                 return State();
             default:
@@ -105,7 +116,7 @@ public static class Program
     {
         BoidController school = BoidController.m_playerBoidController;
         int fish = school == null ? 0 : Object.FindObjectsOfType(typeof(BoidFlocking)).Count(b => ((BoidFlocking)b).transform.parent == school.transform);
-        return string.Format("time {0:0.0} s, started {1}, game over {2}, score {3}, school {4}, currency {5}, best {6}",
+        return string.Format(CultureInfo.InvariantCulture, "time {0:0.0} s, started {1}, game over {2}, score {3}, school {4}, currency {5}, best {6}",
             Time.time, GameController.Started, GameController.IsGameOver, GameController.Score, fish,
             Game.User == null ? 0 : Game.User.m_currency, Game.User == null ? 0 : Game.User.m_bestScore);
     }

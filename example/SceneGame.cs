@@ -190,11 +190,15 @@ public static partial class Scenes
         MenuController menu = Ui("MenuController", p_canvas).AddComponent<MenuController>();
         menu.m_prefabSkinSpecialUnlocked = SkinPopup;
         menu.m_currency = Ui("Currency", p_canvas);
-        HorizontalLayoutGroup layout = menu.m_currency.AddComponent<HorizontalLayoutGroup>();
-        Currency(menu.m_currency, Label("CurrencyText", menu.m_currency.transform));
+        // The background sits beside the layout whose width it copies: inside, it would add its
+        // own width each frame.
+        Transform row = Ui("CurrencyRow", menu.m_currency.transform).transform;
+        HorizontalLayoutGroup layout = row.gameObject.AddComponent<HorizontalLayoutGroup>();
         Ui("CurrencyBackground", menu.m_currency.transform).AddComponent<CopyWidthLayout>().m_layout = layout;
-        Img("DoubleCurrency", menu.m_currency.transform).gameObject.AddComponent<DoubleCurrencyDisplay>();
+        Currency(menu.m_currency, Label("CurrencyText", row));
+        Img("DoubleCurrency", row).gameObject.AddComponent<DoubleCurrencyDisplay>();
         menu.m_score = Ui("Score", p_canvas);
+        menu.m_score.AddComponent<ScoreDisplay>().m_text = Label("ScoreText", menu.m_score.transform);
 
         Transform root = (menu.m_menu = Ui("Menu", p_canvas)).transform;
         menu.m_bestScore = Ui("BestScore", root);

@@ -1,8 +1,10 @@
 // The example does the engine's part: it builds the scenes, prefabs and game data in code, as the
 // editor's scene and asset files would, and registers the scenes with the engine stand-in.
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -161,15 +163,16 @@ public static partial class Scenes
         BigFish = BigFishSetting.m_prefab = FishPrefab("BigFish", 2f, BigFishSetting);
         Shark = SharkSetting.m_prefab = FishPrefab("Shark", 2.5f, SharkSetting);
 
-        // Each availability and rarity the code branches on, and every id it names. Rarity 3 is
-        // none of Common, Rare and Legendary: the "special" fall-through of SkinSetting.
+        // Each availability and rarity the code branches on (MiniGame is also Normal), and every id
+        // it names. Rarity 3 is none of Common, Rare and Legendary: the "special" fall-through of
+        // SkinSetting.
         Rarity special = (Rarity)3;
         Data.m_skins = new List<SkinSetting>
         {
-            Skin(1, "Sardine", Availability.Normal, Rarity.Common, Fish),
-            Skin(2, "Clownfish", Availability.Normal, Rarity.Common, Fish),
-            Skin(3, "Tuna", Availability.Normal, Rarity.Rare, Fish),
-            Skin(4, "Swordfish", Availability.Normal, Rarity.Legendary, Fish),
+            Skin(1, "Sardine", Availability.MiniGame, Rarity.Common, Fish),
+            Skin(2, "Clownfish", Availability.MiniGame, Rarity.Common, Fish),
+            Skin(3, "Tuna", Availability.MiniGame, Rarity.Rare, Fish),
+            Skin(4, "Swordfish", Availability.MiniGame, Rarity.Legendary, Fish),
             Skin(5, "Goldfish", Availability.MiniGame, Rarity.Common, Fish),
             Skin(6, "Seahorse", Availability.MiniGame, Rarity.Common, Fish),
             Skin(7, "Octopus", Availability.MiniGame, Rarity.Rare, Fish),
@@ -190,6 +193,13 @@ public static partial class Scenes
             Skin(68, "Gift fish", Availability.Special, Rarity.Rare, Fish),
             Skin(69, "Medal fish", Availability.Special, Rarity.Legendary, Fish),
         };
+
+        // The store's catalogue: a price and a title for each skin for sale.
+        foreach (SkinSetting skin in Data.m_skins.FindAll(s => s.m_availability == Availability.Pay || s.m_availability == Availability.MiniGame))
+        {
+            decimal price = skin.m_availability == Availability.Pay ? 2.99m : 0.99m;
+            StoreStandIn.Catalogue[skin.m_id.ToString()] = new ProductMetadata(price.ToString("$0.00", CultureInfo.InvariantCulture), price, skin.m_name);
+        }
 
         // Three tutorial missions (01, 07, 13), and enough distinct missions of each difficulty
         // for a stack of 8: 7 easy (medium slots fall back to easy below 300), 3 medium, 1 hard.

@@ -1,10 +1,10 @@
 /// <summary>
-/// How a skin is obtained.
+/// How a skin is obtained. Normal and MiniGame name the same availability.
 /// </summary>
 public enum Availability
 {
-    Normal,
     MiniGame,
+    Normal = MiniGame,
     Pay,
     Special,
     PromotedGame,

@@ -6,6 +6,7 @@ public class GameOver : MonoBehaviour
     public GameObject m_bottom;
     public GameObject m_menu;
     public GameObject m_bestScore;
+    public NumberAnimation m_score;
 
     void Start()
     {
@@ -40,6 +41,8 @@ public class GameOver : MonoBehaviour
             m_bottom.SetActive(Game.User.m_minigameCount > 0);
         m_bestScore.SetActive(false);
         m_menu.SetActive(true);
+        // The run's score counts up from 0 once the menu shows.
+        m_score.Init(0, GameController.Score, 1f, 0.5f);
     }
 
 

@@ -30,6 +30,7 @@ public class PauseMenu : MonoBehaviour
         {
             GameController.IsPaused = true;
             m_pauseScreen.SetActive(true);
+            BlurScreen.Activate(true);
             NotificationSystem.Publish(new PauseEvent(false));
         }
     }
@@ -39,6 +40,7 @@ public class PauseMenu : MonoBehaviour
         if (Instance != null && GameController.IsPaused)
         {
             Instance.m_pauseScreen.SetActive(false);
+            BlurScreen.Activate(false);
             GameController.IsPaused = false;
             NotificationSystem.Publish(new PauseEvent(true));
         }

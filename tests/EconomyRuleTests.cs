@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 public class EconomyRuleTests : GameTest
@@ -113,15 +114,15 @@ public class EconomyRuleTests : GameTest
         Assert.Equal(16, Game.User.m_adRewardCounter);
     }
 
-    // J10: every Pay or Normal skin but skin 1 is a product (priced), no other skin is (#ERR);
-    // a product other than 45 keeps its own id in the store.
+    // J10: every Pay or Normal skin but skin 1 is a product with its catalogue price, no other
+    // skin is (#ERR); a product other than 45 keeps its own id in the store.
     [Fact]
     public void Store_ProductListFromSkinAvailability()
     {
         foreach (SkinSetting skin in Game.Data.m_skins)
         {
             bool product = skin.m_id != 1 && (skin.m_availability == Availability.Pay || skin.m_availability == Availability.Normal);
-            Assert.Equal(product ? "" : "#ERR", IAPSystem.Price(skin.m_id.ToString()));
+            Assert.Equal(product ? StoreStandIn.Catalogue[skin.m_id.ToString()].localizedPriceString : "#ERR", IAPSystem.Price(skin.m_id.ToString()));
         }
         string log = CaptureConsole(() =>
         {

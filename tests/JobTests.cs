@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -89,7 +90,7 @@ public class JobTests : GameTest
 
     // J2: a touch starts the 4 s countdown, the school turns with the right button held, and the
     // run ends at one fish left: game-over screen, best score, counters and play time saved,
-    // score on the leaderboard.
+    // score on the leaderboard. The score is on screen during the run and counts up at game over.
     [Fact]
     public void J02_PlayARun_EndsWithGameOverSavedAndReported()
     {
@@ -102,13 +103,19 @@ public class JobTests : GameTest
         Seconds(1f);
         Assert.True(timeline.isPlaying);
         Tap<LeftRightMove>(m => m.OnPointerDown(true));
+        int onScreen = 0;
         for (int i = 0; i < 300 && !GameController.IsGameOver; i++)
         {
             Seconds(1f);
+            if (Shown("ScoreText") && TextOf("ScoreText") == GameController.Score.ToString())
+            {
+                onScreen = GameController.Score;
+            }
         }
-        Seconds(1f);
+        Seconds(2f);
         Assert.NotNull(Find<GameOver>());
-        Assert.True(GameController.Score > 0);
+        Assert.True(onScreen > 0);
+        Assert.Equal(GameController.Score.ToString(), TextOf("GameOverScore"));
         Assert.Equal(GameController.Score, Game.User.m_bestScore);
         Assert.Equal(1, Game.User.m_gameCounter);
         Assert.True(Game.User.m_playTime > 0);
@@ -117,7 +124,8 @@ public class JobTests : GameTest
         Assert.Equal(GameController.Score, Social.Scores("YOUR_LEADERBOARD_ID").Skip(reported).Single());
     }
 
-    // J3: the pause button pauses a run (timeline speed 0), the resume button resumes it.
+    // J3: the pause button pauses a run (timeline speed 0) behind the main camera's blur, the
+    // resume button resumes it.
     [Fact]
     public void J03_PauseAndResume_StopsAndRestartsTheRun()
     {
@@ -125,6 +133,8 @@ public class JobTests : GameTest
         Tap<PauseMenu>(p => p.Pause());
         Assert.True(GameController.IsPaused);
         Assert.True(Shown("PauseScreen"));
+        BlurOptimized blur = Camera.main.GetComponent<BlurOptimized>();
+        Assert.True(blur.enabled);
         Assert.Equal(0f, Find<LevelGenerator>().m_timeline["Level"].speed);
         float time = GameController.CurrentTime;
         Seconds(1f);
@@ -132,6 +142,7 @@ public class JobTests : GameTest
         Tap<GameController>(g => g.Resume());
         Assert.False(GameController.IsPaused);
         Assert.False(Shown("PauseScreen"));
+        Assert.False(blur.enabled);
         Assert.Equal(1f, Find<LevelGenerator>().m_timeline["Level"].speed);
         Seconds(1f);
         Assert.True(GameController.CurrentTime > time);
@@ -218,15 +229,17 @@ public class JobTests : GameTest
         Assert.Equal("PromotePanel", Panels());
     }
 
-    // J8: the minigame opens when affordable and is paid; a new player gets one slot with a new
-    // skin; diving catches it and the new skin is awarded with its popup and saved.
+    // J8: the minigame opens when affordable and is paid once for a double tap; a new player gets
+    // one slot with a new skin; diving catches it and the new skin is awarded with its popup and saved.
     [Fact]
     public void J08_Minigame_PayDiveAndWinANewSkin()
     {
         RestartWith(u => { u.m_currency = 600; u.m_nextGiftTimestamp = Now + 1000; });
         Tap<MinigameController>(m => m.OpenMinigame());
+        Tap<MinigameController>(m => m.OpenMinigame());
         Seconds(1f);
         MinigameSystem minigame = Find<MinigameSystem>();
+        Assert.True(minigame.m_hook.gameObject.activeSelf);
         Assert.Equal(100, Game.User.m_currency);
         Assert.Equal(1, Game.User.m_minigameCount);
         Assert.DoesNotContain(Assert.Single(minigame.m_skins).m_setting.m_id, Game.User.m_skins);
@@ -242,8 +255,9 @@ public class JobTests : GameTest
         Assert.Contains("\"m_skins\":[1," + Game.User.m_newSkin + "]", SavedJson());
     }
 
-    // J9: the collection's carousel has the random page and a page per skin; a promoted skin's
-    // page offers its link, which unlocks it; selecting it saves and reloads with that skin.
+    // J9: the collection's carousel has the random page and a page per skin, and a drag snaps to
+    // the nearest page; a promoted skin's page offers its link, which unlocks it; selecting it
+    // saves and reloads with that skin.
     [Fact]
     public void J09_Collection_UnlockAndSelectASkin()
     {
@@ -252,6 +266,14 @@ public class JobTests : GameTest
         Frames(2);
         Assert.Equal("1/23", TextOf("CollectionTotal"));
         Assert.Equal(24, Named("CollectionContent").transform.childCount);
+        Transform content = Named("CollectionContent").transform;
+        Tap<HorizontalScrollSnap>(s => s.GoToScreen(1));
+        float page1 = content.localPosition.x;
+        Tap<HorizontalScrollSnap>(s => s.GoToScreen(0));
+        Drag(-200f);
+        Seconds(1f);
+        Assert.Equal(1, Find<HorizontalScrollSnap>().CurrentPage);
+        Assert.InRange(content.localPosition.x, page1 - 0.1f, page1 + 0.1f);
         Tap<HorizontalScrollSnap>(s => s.GoToScreen(18)); // skin 50, a promoted game's
         Assert.True(Shown("ButtonUnlock"));
         Assert.False(Shown("ButtonPlay"));
@@ -270,26 +292,46 @@ public class JobTests : GameTest
         Assert.Equal(50, GameController.Skin.m_id);
     }
 
-    // J10: the store's products come from the skins (45 is "45b" on Google Play); an unpaid
-    // purchase grants nothing; a paid one grants the skin, saves and reloads with its popup.
+    // J10: the store's products come from the skins (45 is "45b" on Google Play), priced from its
+    // catalogue; an unpaid purchase, of a MiniGame or a Pay skin, grants nothing; a paid one grants
+    // the skin, saves and reloads with its popup; on the Apple store a restore gives it back.
     [Fact]
     public void J10_InAppPurchase_OnlyAPaidPurchaseGrantsTheSkin()
     {
         string log = CaptureConsole(() => RestartWith(u => u.m_gameCounter = 1));
-        Assert.Contains("[Store] GooglePlay initialized with 6 products", log);
+        Assert.Contains("[Store] GooglePlay initialized with 11 products", log);
         Named("CollectionScreen").SetActive(true);
         Frames(2);
-        Tap<HorizontalScrollSnap>(s => s.GoToScreen(17)); // skin 45, paid
+        Tap<HorizontalScrollSnap>(s => s.GoToScreen(5)); // skin 5, MiniGame
         Assert.True(Shown("ButtonBuy"));
+        Assert.Equal("$0.99", TextOf("BuyPrice"));
+        log = CaptureConsole(() => Tap<Collection>(c => c.Pay()));
+        Assert.Contains("[Store] purchase 5 -> PaymentDeclined (unpaid)", log);
+        Tap<HorizontalScrollSnap>(s => s.GoToScreen(17)); // skin 45, Pay
+        Assert.Equal("$2.99", TextOf("BuyPrice"));
         log = CaptureConsole(() => Tap<Collection>(c => c.Pay()));
         Assert.Contains("[Store] purchase 45b -> PaymentDeclined (unpaid)", log);
-        Assert.DoesNotContain(45, Game.User.m_skins);
+        Assert.Equal(new[] { 1 }, Game.User.m_skins);
 
         Assert.Equal(PurchaseProcessingResult.Complete, StoreStandIn.CompletePurchaseForTest("45"));
         Assert.Contains(45, Game.User.m_skins);
         Assert.Contains("\"m_skins\":[1,45]", SavedJson());
         Seconds(1f);
         Assert.Equal("Lionfish", TextOf("SkinPopupName"));
+
+        // The same customer on an Apple device, with a new save: the restore gives the skin back.
+        Environment.SetEnvironmentVariable("GAME_PLATFORM", "IPhonePlayer");
+        try
+        {
+            log = CaptureConsole(() => { RestartWith(u => u.m_skins.Remove(45)); IAPSystem.RestorePurchases(); Frames(1); });
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
+        }
+        Assert.Contains("[Store] AppleAppStore initialized with 11 products", log);
+        Assert.Contains("RestorePurchases continuing: True", log);
+        Assert.Contains(45, Game.User.m_skins);
     }
 
     // J11: milestones queue their skins; one popup at a time, the next when it closes.
@@ -325,7 +367,8 @@ public class JobTests : GameTest
         Assert.Equal("Piranha", TextOf("SkinPopupName"));
     }
 
-    // J13: sharing a new best score writes the screenshot, counts the share, closes the view.
+    // J13: sharing a new best score writes the screenshot, counts the share, closes the view; the
+    // menu's score then counts up to the run's.
     [Fact]
     public void J13_ShareScore_ScreenshotCountAndClose()
     {
@@ -340,6 +383,8 @@ public class JobTests : GameTest
         Assert.Contains("\"m_shareCount\":1", SavedJson());
         Assert.False(Shown("NewBestScore"));
         Assert.True(Shown("GameOverMenu"));
+        Seconds(2f);
+        Assert.Equal(GameController.Score.ToString(), TextOf("GameOverScore"));
     }
 
     // J14: the English file is loaded (a missing language keeps it, a missing key shows itself);
@@ -424,24 +469,35 @@ public class JobTests : GameTest
         Assert.Contains("[Analytics] event category=Game action=Start", log);
     }
 
-    // J19: the back key quits; resuming after the threshold reloads SceneGame and cancels the
-    // gift reminder.
+    // J19: on Android the back key sends the app to the background (the gift reminder is
+    // scheduled) and it goes on; resuming after the threshold reloads SceneGame and cancels the
+    // reminder; elsewhere the back key quits.
     [Fact]
     public void J19_AppLifecycle_BackKeyAndLongBackground()
     {
-        Input.ReleaseKey(KeyCode.Escape);
-        Frames(1);
-        Assert.True(Engine.QuitRequested);
-
         Game.User.m_nextGiftTimestamp = Now + 1000;
         GameController controller = Find<GameController>();
-        Engine.SetPaused(true);
+        Environment.SetEnvironmentVariable("GAME_PLATFORM", "Android");
+        try
+        {
+            Input.ReleaseKey(KeyCode.Escape);
+            Frames(1);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
+        }
+        Assert.False(Engine.QuitRequested);
         Assert.True(LocalNotification.Pending.ContainsKey(1));
         LocalNotificationSystem.m_thresholdBackgroundReboot = -1; // any time in the background exceeds it
         Engine.SetPaused(false);
         Frames(2);
         Assert.NotSame(controller, Find<GameController>());
         Assert.False(LocalNotification.Pending.ContainsKey(1));
+
+        Input.ReleaseKey(KeyCode.Escape);
+        Frames(1);
+        Assert.True(Engine.QuitRequested);
     }
 
     // J20: scene helpers: currency and best score labels, the control hint leaving after the

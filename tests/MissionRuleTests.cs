@@ -127,7 +127,8 @@ public class MissionRuleTests : GameTest
     }
 
     // J7: a successful mission beats a ready gift; a ready gift beats the minigame; the minigame
-    // panel replaces the rotation's panel when affordable, unless every Normal skin is owned.
+    // panel replaces the rotation's panel when affordable, unless every Normal (MiniGame) skin is
+    // owned.
     [Fact]
     public void InfoStack_PanelPriority()
     {
@@ -156,7 +157,7 @@ public class MissionRuleTests : GameTest
         Assert.False(Shown("MissionPanel"));
         Assert.False(Shown("GiftPanel"));
 
-        Game.User.m_skins.AddRange(new[] { 2, 3, 4 });
+        Game.User.m_skins.AddRange(new[] { 2, 3, 4, 5, 6, 7, 8, 9 });
         ReloadMenu();
         Assert.False(Shown("MinigamePanel"));
         Assert.True(Shown("SharePanel"));

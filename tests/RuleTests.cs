@@ -22,12 +22,12 @@ public class RuleTests : GameTest
         HashSet<int> unowned = Draws(true, false);
         Assert.Empty(unowned.Intersect(Game.User.m_skins));
         Assert.True(unowned.Count > 10);
-        Assert.Equal(new[] { 5 }, Draws(false, true));
-        Assert.Equal(new[] { 6, 7, 8, 9 }, Draws(true, true).OrderBy(i => i));
+        Assert.Equal(new[] { 2, 5 }, Draws(false, true).OrderBy(i => i));
+        Assert.Equal(new[] { 1, 3, 4, 6, 7, 8, 9 }, Draws(true, true).OrderBy(i => i));
 
-        Game.User.m_skins = new List<int> { 2, 5, 6, 7, 8, 9 };
+        Game.User.m_skins = Enumerable.Range(1, 9).ToList();
         Assert.Equal(new[] { 1 }, Draws(true, true));
-        Game.User.m_skins = new List<int> { 2 };
+        Game.User.m_skins = new List<int> { 33 };
         Assert.Equal(new[] { 1 }, Draws(false, true));
     }
 
@@ -43,7 +43,7 @@ public class RuleTests : GameTest
     }
 
     // J8: slots by skins owned (<=1: slot 3; <=10: 2-4; <=30: 1-4; more: all five); the slots of
-    // the new-skin template draw unowned MiniGame skins, the others owned ones (skin 1 if none).
+    // the new-skin template draw unowned MiniGame skins, the others owned ones (here skin 1).
     [Fact]
     public void Minigame_SlotsBySkinsOwned()
     {
@@ -61,9 +61,10 @@ public class RuleTests : GameTest
             MinigameSystem system = OpenMinigame(c.skins, c.count);
             Assert.Equal(c.slots.Length, Object.FindObjectsOfType(typeof(MinigameSkin)).Length);
             Assert.Equal(c.slots, string.Concat(system.m_skins.Select(s => s.name.Substring(4)).OrderBy(n => n)));
-            string fresh = string.Concat(system.m_skins.Where(s => s.m_setting.m_availability == Availability.MiniGame)
+            string fresh = string.Concat(system.m_skins.Where(s => !Game.User.m_skins.Contains(s.m_setting.m_id))
                 .Select(s => s.name.Substring(4)).OrderBy(n => n));
             Assert.Equal(c.fresh, fresh);
+            Assert.All(system.m_skins, s => Assert.Equal(Availability.MiniGame, s.m_setting.m_availability));
             Assert.All(system.m_skins.Where(s => !c.fresh.Contains(s.name.Substring(4))), s => Assert.Equal(1, s.m_setting.m_id));
         }
     }
@@ -90,8 +91,8 @@ public class RuleTests : GameTest
         MinigameSystem.MinigameItemSpeedMin = MinigameSystem.MinigameItemSpeedMax = 0f;
         try
         {
-            // Skins 1 and 5-9: every slot shows an owned skin.
-            MinigameSystem system = OpenMinigame(6, 0, 5, 6, 7, 8, 9);
+            // Skins 1-9: every slot shows an owned skin.
+            MinigameSystem system = OpenMinigame(9, 0, 2, 3, 4, 5, 6, 7, 8, 9);
             DiveOnto(system, "Slot3");
             Assert.True(system.m_retry.activeSelf);
             Assert.True(system.m_retryButtons.activeSelf);
@@ -104,7 +105,7 @@ public class RuleTests : GameTest
             Assert.Equal(4000, Game.User.m_currency);
             Assert.Equal(2, system.m_skins.Count);
 
-            system = OpenMinigame(7, 0, 5, 6, 7, 8, 9, 34);
+            system = OpenMinigame(10, 0, 2, 3, 4, 5, 6, 7, 8, 9, 34);
             DiveOnto(system, "Slot3");
             Assert.True(system.m_retryFree.activeSelf);
             Assert.False(system.m_retryButtons.activeSelf);
@@ -135,20 +136,6 @@ public class RuleTests : GameTest
         Assert.False(LanguageManager.HasStringForKey(""));
         Assert.False(LanguageManager.HasStringForKey("no.such.key"));
         Assert.True(LanguageManager.HasStringForKey("title.mission"));
-    }
-
-    static void Drag(float p_dx)
-    {
-        ScrollRect scroll = Find<ScrollRect>();
-        var data = new UnityEngine.EventSystems.PointerEventData(null) { delta = new Vector2(p_dx, 0f) };
-        HorizontalScrollSnap snap = scroll.GetComponent<HorizontalScrollSnap>();
-        scroll.OnBeginDrag(data);
-        snap.OnBeginDrag(data);
-        scroll.OnDrag(data);
-        snap.OnDrag(data);
-        scroll.OnEndDrag(data);
-        snap.OnEndDrag(data);
-        Frames(1);
     }
 
     // J9/J20: the carousel opens on the selected skin's page; a drag lands on the nearest page.

@@ -6,6 +6,7 @@
 //   All<T>()                 components of type T (first per object), inactive objects included
 //   Named(string name)       GameObject of that name, inactive ones included (null if none)
 //   Tap<T>(Action<T> a)      a tap: pointer-down handlers of T's object, a(T), then one frame
+//   Drag(float dx)           drags the active scroll view (and its snap) by dx, then one frame
 //   Touch() / Release()      finger down / up, then one frame
 //   StartRun()               touch + release, then the 4 s countdown: the run plays
 //   CaptureConsole(Action)   what the action printed to Console.Out
@@ -23,6 +24,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -135,6 +137,20 @@ public abstract class GameTest : IDisposable
         p_action(target);
         Frames(1);
         return target;
+    }
+
+    protected static void Drag(float p_dx)
+    {
+        ScrollRect scroll = Find<ScrollRect>();
+        var data = new PointerEventData(null) { delta = new Vector2(p_dx, 0f) };
+        HorizontalScrollSnap snap = scroll.GetComponent<HorizontalScrollSnap>();
+        scroll.OnBeginDrag(data);
+        snap.OnBeginDrag(data);
+        scroll.OnDrag(data);
+        snap.OnDrag(data);
+        scroll.OnEndDrag(data);
+        snap.OnEndDrag(data);
+        Frames(1);
     }
 
     protected static void Touch() { Input.SetTouch(true); Frames(1); }

@@ -1,7 +1,9 @@
-// Stand-in for the Unity engine (UnityEngine): Application (a desktop player), Debug, Input (state
-// set by the host), and the Java bridge classes that nothing reaches off Android.
+// Stand-in for the Unity engine (UnityEngine): Application (the platform from GAME_PLATFORM, the
+// desktop player when unset; the system language from the machine's UI culture), Debug, Input (state
+// set by the host), and the Java bridge classes, which hand out the current activity.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -42,8 +44,30 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
+        // GAME_PLATFORM: Android, IPhonePlayer or OSXPlayer; else LinuxPlayer.
+        public static RuntimePlatform platform
+        {
+            get
+            {
+                RuntimePlatform platform;
+                return Enum.TryParse(Environment.GetEnvironmentVariable("GAME_PLATFORM"), true, out platform) ? platform : RuntimePlatform.LinuxPlayer;
+            }
+        }
+
+        // The language of the UI culture (from LANG), e.g. fr_FR.UTF-8 gives French; Unknown if none.
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                CultureInfo culture = CultureInfo.CurrentUICulture;
+                while (!culture.IsNeutralCulture && culture.Parent != culture && !string.IsNullOrEmpty(culture.Parent.Name))
+                {
+                    culture = culture.Parent;
+                }
+                SystemLanguage language;
+                return Enum.TryParse(culture.EnglishName, out language) ? language : SystemLanguage.Unknown;
+            }
+        }
         public static void OpenURL(string url) => Console.WriteLine("[Application] OpenURL " + url);
         public static void Quit() => Engine.QuitRequested = true;
     }
@@ -96,14 +120,34 @@ namespace UnityEngine
         }
     }
 
+    // UnityPlayer.currentActivity is the game's activity; its moveTaskToBack sends the app to the
+    // background. Other fields and methods give the type's default.
     public class AndroidJavaObject
     {
+        private readonly string _className;
+
         public AndroidJavaObject(string className, params object[] args)
         {
+            _className = className;
         }
 
-        public T GetStatic<T>(string fieldName) => default(T);
-        public T Call<T>(string methodName, params object[] args) => default(T);
+        public T GetStatic<T>(string fieldName)
+        {
+            object value = _className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity"
+                ? new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity") : null;
+            return value is T ? (T)value : default(T);
+        }
+
+        public T Call<T>(string methodName, params object[] args)
+        {
+            object value = null;
+            if (_className == "com.unity3d.player.UnityPlayerActivity" && methodName == "moveTaskToBack")
+            {
+                Engine.SetPaused(true);
+                value = true;
+            }
+            return value is T ? (T)value : default(T);
+        }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

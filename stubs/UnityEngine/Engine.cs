@@ -40,7 +40,7 @@ namespace UnityEngine
         private static List<Action> s_nextFrame = new List<Action>();
         private static string s_pendingScene;
         private static int s_building;
-        private static bool s_inFrame, s_inEndOfFrame;
+        private static bool s_inFrame, s_inEndOfFrame, s_paused;
         internal static bool s_dirty;
         internal static double s_time;
 
@@ -79,9 +79,15 @@ namespace UnityEngine
         // set by Application.Quit()
         public static bool QuitRequested { get; internal set; }
 
-        // OnApplicationPause(paused) to every live, awake MonoBehaviour on an active object
+        // OnApplicationPause(paused) to every live, awake MonoBehaviour on an active object, when the
+        // app goes to or comes from the background (not again while it stays there)
         public static void SetPaused(bool paused)
         {
+            if (paused == s_paused)
+            {
+                return;
+            }
+            s_paused = paused;
             foreach (MonoBehaviour b in s_behaviours.ToArray())
             {
                 if (b._awoken && !b._destroyed && b._gameObject.activeInHierarchy && b._gameObject.IsLive)
@@ -105,7 +111,7 @@ namespace UnityEngine
             s_nextFrame = new List<Action>();
             s_pendingScene = null;
             s_building = 0;
-            s_inFrame = s_inEndOfFrame = false;
+            s_inFrame = s_inEndOfFrame = s_paused = false;
             s_time = 0;
             Time.deltaTime = 0f;
             Time.frameCount = 0;

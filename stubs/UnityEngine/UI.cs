@@ -80,6 +80,12 @@ namespace UnityEngine.UI
         public int resizeTextMaxSize { get; set; } = 40;
         public int resizeTextMinSize { get; set; } = 10;
         public bool supportRichText { get; set; } = true;
+
+        // What a layout group gives it: about half the font size a character.
+        public float preferredWidth
+        {
+            get { return text.Length * fontSize * 0.5f; }
+        }
     }
 
     public class Image : Graphic
@@ -103,7 +109,8 @@ namespace UnityEngine.UI
     // Position 0 puts the content's left edge on the viewport's left edge, 1 its right edge on the
     // viewport's right edge (with a left pivot: anchoredPosition.x = -p * (content width - viewport width)).
     // A drag moves the content by the pointer's delta; after it, the content glides on and slows down.
-    // onValueChanged is raised by a drag at once, and for any other move of the content on the next Update.
+    // onValueChanged is raised in the frame update after the content moved, as the engine does after the
+    // frame's pointer events.
     public class ScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public class ScrollRectEvent : UnityEvent<Vector2>
@@ -219,8 +226,6 @@ namespace UnityEngine.UI
             }
             _dragging = true;
             MoveContent(eventData.delta.x);
-            _prevPosition = content.anchoredPosition;
-            _onValueChanged.Invoke(normalizedPosition);
         }
 
         public void OnEndDrag(PointerEventData eventData)
@@ -265,7 +270,7 @@ namespace UnityEngine.UI
     {
         public float spacing { get; set; }
 
-        // The widths of the active children with the spacing between them.
+        // The widths of the active children (a text's preferred width) with the spacing between them.
         public float preferredWidth
         {
             get
@@ -277,7 +282,8 @@ namespace UnityEngine.UI
                     RectTransform rt = child as RectTransform;
                     if (rt != null && child.gameObject.activeSelf)
                     {
-                        width += rt.sizeDelta.x;
+                        Text label = child.GetComponent<Text>();
+                        width += label != null ? label.preferredWidth : rt.sizeDelta.x;
                         count++;
                     }
                 }

@@ -1,10 +1,13 @@
-// Stand-in for the Unity IAP SDK (UnityEngine.Purchasing): a local store that says it is Google Play.
-// Initialize answers OnInitialized on the next frame with a product for each one the builder was given;
-// the store knows no prices; a purchase answers unpaid (OnPurchaseFailed) on the next frame; only a
-// test's own call, StoreStandIn.CompletePurchaseForTest, makes the store pay.
+// Stand-in for the Unity IAP SDK (UnityEngine.Purchasing): a local store, the Apple store on IPhonePlayer
+// and OSXPlayer and Google Play on any other platform. Initialize answers OnInitialized on the next frame
+// with a product for each one the builder was given, its price and title from the catalogue the host
+// fills (StoreStandIn.Catalogue); a purchase answers unpaid (OnPurchaseFailed) on the next frame; only a
+// test's own call, StoreStandIn.CompletePurchaseForTest, makes the store pay; a restore hands the paid
+// products back.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
@@ -64,10 +67,14 @@ namespace UnityEngine.Purchasing
     {
         private static readonly StandardPurchasingModule _instance = new StandardPurchasingModule();
 
-        // The store this stand-in plays.
+        // The store this stand-in plays, by the platform.
         public string CurrentStore
         {
-            get { return GooglePlay.Name; }
+            get
+            {
+                RuntimePlatform platform = Application.platform;
+                return platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.OSXPlayer ? "AppleAppStore" : GooglePlay.Name;
+            }
         }
 
         public static StandardPurchasingModule Instance()
@@ -127,12 +134,19 @@ namespace UnityEngine.Purchasing
         }
     }
 
-    // The store gives no metadata here: no price and no title.
+    // A product's entry in the store's catalogue; a product the catalogue lacks has no price and no title.
     public class ProductMetadata
     {
-        public string localizedPriceString { get { return string.Empty; } }
-        public decimal localizedPrice { get { return 0m; } }
-        public string localizedTitle { get { return string.Empty; } }
+        public string localizedPriceString { get; private set; }
+        public decimal localizedPrice { get; private set; }
+        public string localizedTitle { get; private set; }
+
+        public ProductMetadata(string priceString, decimal price, string title)
+        {
+            localizedPriceString = priceString;
+            localizedPrice = price;
+            localizedTitle = title;
+        }
     }
 
     public class Product
@@ -145,7 +159,8 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition definition)
         {
             this.definition = definition;
-            metadata = new ProductMetadata();
+            ProductMetadata entry;
+            metadata = StoreStandIn.Catalogue.TryGetValue(definition.id, out entry) ? entry : new ProductMetadata(string.Empty, 0m, string.Empty);
         }
     }
 
@@ -220,8 +235,13 @@ namespace UnityEngine.Purchasing
     // The store itself: controller and extensions of the last Initialize.
     public class StoreStandIn : IStoreController, IExtensionProvider, IAppleExtensions
     {
+        // Host: the store's catalogue, by product id.
+        public static readonly Dictionary<string, ProductMetadata> Catalogue = new Dictionary<string, ProductMetadata>();
+
         internal static StoreStandIn Current;
         private static int _transactionCount;
+        // The customer's paid products, by product id.
+        private static readonly List<string> _paid = new List<string>();
         private readonly IStoreListener _listener;
 
         public ProductCollection products { get; private set; }
@@ -251,7 +271,12 @@ namespace UnityEngine.Purchasing
         {
             Engine.NextFrame(() =>
             {
-                Console.WriteLine("[Store] restore transactions -> true (nothing to restore)");
+                List<Product> paid = _paid.Select(products.WithID).Where(p => p != null).ToList();
+                Console.WriteLine("[Store] restore transactions -> true (" + paid.Count + " restored)");
+                foreach (Product product in paid)
+                {
+                    _listener.ProcessPurchase(new PurchaseEventArgs(product));
+                }
                 if (callback != null)
                 {
                     callback(true);
@@ -273,6 +298,10 @@ namespace UnityEngine.Purchasing
                 throw new ArgumentException("Unknown product: " + productId);
             }
             product.transactionID = "TEST-" + (++_transactionCount);
+            if (!_paid.Contains(productId))
+            {
+                _paid.Add(productId);
+            }
             Console.WriteLine("[Store] purchase " + product.definition.storeSpecificId + " -> paid (test) "
                 + product.transactionID);
             return Current._listener.ProcessPurchase(new PurchaseEventArgs(product));
