@@ -109,6 +109,9 @@ public class BlurSystem : MonoBehaviour
                     _instance.BlurUI.m_multiplyColor = multiplyColor;
                 }
 
+                // A blur of another mode keeps its frozen frame until disabled, so it is stopped
+                // first and the new colours are captured again.
+                _instance.DestroyImage();
                 _instance.RenderImage();
             }
 

@@ -52,6 +52,7 @@ public class CollectableGenerator : MonoBehaviour
 			if(_group != null && _group.childCount == 0)
 			{
 				Destroy(_group.gameObject);
+				_group = null;
 			}
 
 			// Generate a new group if none is present

@@ -40,7 +40,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
 
 		_lerp = false;
 
-		_scroll_rect.horizontalNormalizedPosition = (float)(_currentScreen - 1) / (float)(_screens - 1);
+		_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / (float)(_screens - 1);
 	}
 
 	public void AddChild (GameObject GO)

@@ -71,11 +71,11 @@ public class LanguageManager {
 	/// </summary>
 	/// <param name="language">Language.</param>
     public static void SetLanguage(SystemLanguage language) {
-        currentSystemLanguage = language;
-        // If the file fails to load, the previous dictionary keeps serving strings.
-        Dictionary<string, string> temp = LanguageSettings.LoadLanguageXML(currentSystemLanguage.ToString());
+        // If the file fails to load, the previous dictionary and its language stay.
+        Dictionary<string, string> temp = LanguageSettings.LoadLanguageXML(language.ToString());
         if (temp != null)
         {
+            currentSystemLanguage = language;
             _languageDictionary = temp;
         }
     }

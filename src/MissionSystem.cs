@@ -252,8 +252,8 @@ public class MissionSystem : MonoBehaviour
             {
                 if (mission.Data.m_type == MissionType.SessionWithTimer && GameController.CurrentTime >= (float)mission.Data.m_timer)
                 {
-                    // Equality is exact; progress capped at the goal matches it.
-                    if (mission.m_progression == mission.Data.m_goalValue)
+                    // A time goal's progress can pass the goal by a frame.
+                    if (mission.m_progression >= mission.Data.m_goalValue)
                     {
                         CheckMissionSuccess(mission);
                     }

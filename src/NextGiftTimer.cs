@@ -20,10 +20,10 @@ public class NextGiftTimer : MonoBehaviour {
     /// </summary>
     void UpdateDisplay(){
 
-		// Same difference as GiftSystem.RemainingTime, but nothing is hidden at zero, so an
-		// overdue value is formatted as is.
+		// Same difference as GiftSystem.RemainingTime, but nothing is hidden at zero; an overdue
+		// gift shows 0.
 		int now=Obdevel.Utils.Timestamp();
-		int remaining=Game.User.m_nextGiftTimestamp-now;
+		int remaining=Mathf.Max(Game.User.m_nextGiftTimestamp-now, 0);
 		if(m_text!=null){
 			m_text.text=LanguageManager.GetStringForKey("gift.next").Replace("[T]",Obdevel.Utils.FormatTime(remaining));
 		}

@@ -15,8 +15,8 @@ public class NextMissionTimer : MonoBehaviour
     void UpdateDisplay()
     {
         int now = Utils.Timestamp();
-        // Can be negative once the time is past or no timer is set.
-        int nextMissionTime = Game.User.m_nextMissionTimestamp - now;
+        // 0 once the time is past or no timer is set.
+        int nextMissionTime = Mathf.Max(Game.User.m_nextMissionTimestamp - now, 0);
         // display next timer trough the text element
         if (this.m_text != null)
         {

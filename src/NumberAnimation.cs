@@ -26,9 +26,14 @@ public class NumberAnimation : MonoBehaviour
 
 		if(p_delay > 0f)
 		{
-			// Invoke calls with no argument, so a delayed start runs with no end action.
-			Invoke("TriggerAnimation", p_delay);
+			// Invoke calls only a method without parameters, so a delayed start runs with no end action.
+			Invoke("TriggerDelayedAnimation", p_delay);
 		}
+	}
+
+	void TriggerDelayedAnimation()
+	{
+		TriggerAnimation();
 	}
 
 	public void TriggerAnimation(System.Action p_endAction = null)
@@ -44,7 +49,7 @@ public class NumberAnimation : MonoBehaviour
 		while(time < m_duration)
 		{
 			// Clamped so the last step lands exactly on m_newValue; a zero duration skips the loop
-			// entirely.
+			// and the value is set after it.
 			time = Mathf.Min(time + Time.deltaTime, m_duration);
 			// Truncated toward zero; e.g. from 0 to 10, halfway through shows 5.
 			int value = (int)Mathf.Lerp(m_value, m_newValue, time / m_duration);
@@ -55,6 +60,8 @@ public class NumberAnimation : MonoBehaviour
 			}
 			yield return new WaitForEndOfFrame();
 		}
+		m_currentValue = m_newValue;
+		m_text.text = m_currentValue.ToString();
 
 		if(_endAction != null)
 		{

@@ -28,12 +28,14 @@ public class Promote : MonoBehaviour {
     private static int _loopPromote;
 
     /// <summary>
-    /// True when an unowned skin exists that is neither Special nor of Normal rarity. InfoStack
-    /// checks this before giving the promote slot.
+    /// True when an unowned skin exists that is neither Special nor of Normal rarity, and that
+    /// PromoteSkin can pick (one of Normal availability must be rare). InfoStack checks this
+    /// before giving the promote slot.
     /// </summary>
     public static bool HasPromoteSkin(){
         var skins = Game.Data.m_skins.FindAll(f => f.m_availability != Availability.Special 
-                                              && f.m_rarity != Rarity.Normal && !Game.User.m_skins.Contains(f.m_id));
+                                              && f.m_rarity != Rarity.Normal && !Game.User.m_skins.Contains(f.m_id)
+                                              && (f.m_availability != Availability.Normal || f.m_rarity == Rarity.Rare));
         return skins.Count > 0;
     }
     /// <summary>

@@ -365,6 +365,13 @@ public class JobTests : GameTest
         Assert.Contains("[Application] OpenURL https://example.com/android/skin/50", log);
         Assert.Contains(50, Game.User.m_skins);
         Assert.Equal("Piranha", TextOf("SkinPopupName"));
+
+        // Only a Legendary MiniGame skin is left: nothing to promote, the rotation goes on.
+        RestartWith(u => u.m_skins.Remove(9));
+        Reload();
+        Reload();
+        Reload();
+        Assert.Equal("MissionPanel", Panels());
     }
 
     // J13: sharing a new best score writes the screenshot, counts the share, closes the view; the

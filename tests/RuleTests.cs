@@ -2,6 +2,7 @@
 // (J16) and the number and time formats (J21).
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -159,7 +160,14 @@ public class RuleTests : GameTest
         Assert.Equal(Game.Data.m_skins.Count, snap.CurrentScreen());
     }
 
+    static Color FrozenMultiplyColor(BlurBrightness p_blur)
+    {
+        var material = (Material)typeof(BlurBrightness).GetField("_blurMaterial", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(p_blur);
+        return material.GetColor("_MultiplyColor");
+    }
+
     // J16: Desaturate greys and dims to 90%, Dark dims to 85%, Normal is neutral; NoBlur stops.
+    // Another mode while blurred freezes a new frame in its colours.
     [Fact]
     public void Blur_ModeColours()
     {
@@ -169,10 +177,15 @@ public class RuleTests : GameTest
         Assert.Equal(1f, blur.m_desaturate);
         Assert.Equal(new Color(.9f, .9f, .9f, .9f), blur.m_multiplyColor);
         Assert.Equal(Color.black, blur.m_addColor);
+        Frames(1);
+        Assert.Equal(new Color(.9f, .9f, .9f, .9f), FrozenMultiplyColor(blur));
 
         BlurSystem.BlurScreen(BlurMode.Dark);
         Assert.Equal(0f, blur.m_desaturate);
         Assert.Equal(new Color(.85f, .85f, .85f, .85f), blur.m_multiplyColor);
+        Frames(1);
+        Assert.True(blur.enabled);
+        Assert.Equal(new Color(.85f, .85f, .85f, .85f), FrozenMultiplyColor(blur));
 
         BlurSystem.BlurScreen(BlurMode.Normal);
         Assert.Equal(0f, blur.m_desaturate);

@@ -571,12 +571,11 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour p_target, string p_name, float p_delay, float p_rate)
         {
-            // The method with the fewest parameters, all optional (they get their defaults).
+            // As the engine: only a method with no parameters, not even optional ones, is invoked.
             MethodInfo method = null;
             for (Type t = p_target.GetType(); method == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
-                method = t.GetMethods(AnyInstance).Where(m => m.Name == p_name && m.GetParameters().All(p => p.IsOptional))
-                    .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
+                method = t.GetMethods(AnyInstance).FirstOrDefault(m => m.Name == p_name && m.GetParameters().Length == 0);
             }
             if (method == null)
             {
