@@ -19,7 +19,6 @@ namespace UnityEngine
             public MonoBehaviour m_target;
             public string m_name;
             public MethodInfo m_method;
-            public object[] m_args;
             public double m_due;
             public float m_rate;
             public bool m_cancelled;
@@ -586,7 +585,6 @@ namespace UnityEngine
             invocation.m_target = p_target;
             invocation.m_name = p_name;
             invocation.m_method = method;
-            invocation.m_args = method.GetParameters().Select(p => p.HasDefaultValue ? p.DefaultValue : null).ToArray();
             invocation.m_due = s_time + p_delay;
             invocation.m_rate = p_rate;
             s_invokes.Add(invocation);
@@ -607,7 +605,7 @@ namespace UnityEngine
                 {
                     i.m_due += i.m_rate;
                     i.m_cancelled = i.m_rate <= 0f;
-                    Call(i.m_target, i.m_method, i.m_args);
+                    Call(i.m_target, i.m_method, null);
                 }
             }
             s_invokes.RemoveAll(i => i.m_cancelled);
