@@ -122,7 +122,7 @@ public class AdRewardController : MonoBehaviour
                 // completed view.
                 int reward = AdRewardSystem.Claim ();
                 NotificationSystem.Publish (new WatchAdEvent (AdType.Currency));
-                GameObject go = Instantiate (m_popup) as GameObject;
+                GameObject go = Instantiate (m_popup);
                 BlurSystem.BlurScreen (BlurMode.Normal);
                 CurrencyDisplay display = go.GetComponent<CurrencyDisplay> ();
                 display.m_text.text = Obdevel.Utils.FormatNumber (Game.User.m_currency);

@@ -95,7 +95,7 @@ public class BoidFlocking : MonoBehaviour
 		{
 			// A fresh material instance so the flash shader value changes only this boid, not
 			// every fish sharing the material.
-			m_renderer.material = Instantiate(Game.Data.m_materialFishFlash) as Material;
+			m_renderer.material = Instantiate(Game.Data.m_materialFishFlash);
 		}
 
 		if(Game.Data.m_feedbackCapture != null)
@@ -277,7 +277,7 @@ public class BoidFlocking : MonoBehaviour
 		if(controller != null && controller.coefCenter > 0)
 		{
 			// Move to center of the flocking
-			_center = (Vector2)(controller.flockCenter - transform.localPosition);
+			_center = controller.flockCenter - transform.localPosition;
 		}
 	}
 
@@ -298,16 +298,16 @@ public class BoidFlocking : MonoBehaviour
 		if(controller.m_target != null && controller.coefTarget > 0)
 		{
 			// Add a velocity towards the current target
-			_target = (Vector2)(controller.m_target.localPosition - transform.localPosition);
+			_target = controller.m_target.localPosition - transform.localPosition;
 			// Calc distance and if > then...
 			if(controller.threasholdTarget > 0f && _target.magnitude > controller.threasholdTarget)
 			{
-				_target = (Vector2)Vector3.zero;
+				_target = Vector2.zero;
 			}
 		}
 		else
 		{
-			_target = (Vector2)Vector3.zero;
+			_target = Vector2.zero;
 		}
 
 		// Exposed so other code can tell whether this boid is currently pulled toward a target.

@@ -126,11 +126,11 @@ public class Collection : MonoBehaviour {
 			for (int t_i = m_root.childCount - 1; t_i >= 0; t_i--) {
 				Destroy (m_root.GetChild (t_i).gameObject);
 			}
-			GameObject t_random = Instantiate (m_prefabRandom) as GameObject;
+			GameObject t_random = Instantiate (m_prefabRandom);
 			m_horizontalScrollSnap.AddChild (t_random);
 			for (int i = 0; i < Game.Data.m_skins.Count; i++) {
 				SkinSetting t_skin = Game.Data.m_skins [i];
-				GameObject t_cell = Instantiate(m_prefabCell) as GameObject;
+				GameObject t_cell = Instantiate(m_prefabCell);
 				t_cell.transform.localPosition = Vector3.zero;
 				t_cell.GetComponent<SkinSettingDisplay> ().SetSetting (t_skin);
 				m_horizontalScrollSnap.AddChild (t_cell);

@@ -10,7 +10,7 @@ public class InfoStack : MonoBehaviour {
 	/// <summary>
 	/// The minigame controller.
 	/// </summary>
-	[UnityEngine.Serialization.FormerlySerializedAsAttribute("m_fishingController")]
+	[UnityEngine.Serialization.FormerlySerializedAs("m_fishingController")]
 	public MinigameController m_minigameController;
 	public GiftController m_giftController;
 	public MissionController m_missionController;

@@ -91,7 +91,7 @@ public class Mission
         {
             // With m_goalValue 0 this gives infinity or NaN, not an exception. Example:
             // progression 3 with a goal of 4 gives 0.75.
-            return m_progression / (float)this.Data.m_goalValue;
+            return m_progression / this.Data.m_goalValue;
         }
     }
 }

@@ -224,7 +224,7 @@ public class MissionSystem : MonoBehaviour
         // Finished missions are ignored, and progress is capped at the goal.
         if (p_mission != null && !p_mission.Finished && p_mission.m_progression != p_newProgression)
         {
-            p_mission.m_progression = Mathf.Min(p_newProgression, (float)p_mission.Data.m_goalValue);
+            p_mission.m_progression = Mathf.Min(p_newProgression, p_mission.Data.m_goalValue);
             NotificationSystem.Publish(new MissionUpdateEvent(p_mission));
             CheckMissionSuccess(p_mission);
         }
@@ -233,7 +233,7 @@ public class MissionSystem : MonoBehaviour
     private static void CheckMissionSuccess(Mission p_mission)
     {
         // Guarded by Success, so m_missionCount and the success event happen once per mission.
-        if (p_mission.m_progression >= (float)p_mission.Data.m_goalValue && !p_mission.Success)
+        if (p_mission.m_progression >= p_mission.Data.m_goalValue && !p_mission.Success)
         {
             p_mission.Success = true;
             p_mission.Failed = false;
@@ -250,7 +250,7 @@ public class MissionSystem : MonoBehaviour
             Mission mission = list[i];
             if (mission != null && !mission.Finished && mission.Data != null)
             {
-                if (mission.Data.m_type == MissionType.SessionWithTimer && GameController.CurrentTime >= (float)mission.Data.m_timer)
+                if (mission.Data.m_type == MissionType.SessionWithTimer && GameController.CurrentTime >= mission.Data.m_timer)
                 {
                     // A time goal's progress can pass the goal by a frame.
                     if (mission.m_progression >= mission.Data.m_goalValue)
@@ -269,7 +269,7 @@ public class MissionSystem : MonoBehaviour
                 // or over.
                 if ((int)mission.Data.m_goal == 0 && GameController.Started && GameController.IsPaused == false && GameController.IsGameOver == false)
                 {
-                    if (mission.m_progression < (float)mission.Data.m_goalValue)
+                    if (mission.m_progression < mission.Data.m_goalValue)
                     {
                         if (mission.Data.m_conditionSkin)
                         {

@@ -13,9 +13,9 @@ public class Promote : MonoBehaviour {
 	public GameObject m_infoDownloadGame;
 	public GameObject m_infoRateGame;
 	public GameObject m_infoFacebook;
-	[UnityEngine.Serialization.FormerlySerializedAsAttribute("m_doubleFishing")]
+	[UnityEngine.Serialization.FormerlySerializedAs("m_doubleFishing")]
 	public GameObject m_doubleMinigame;
-	[UnityEngine.Serialization.FormerlySerializedAsAttribute("m_doubleEggs")]
+	[UnityEngine.Serialization.FormerlySerializedAs("m_doubleEggs")]
 	public GameObject m_doubleCurrency;
 	public Text m_lockedPrice;
 	public Image m_iconGame;

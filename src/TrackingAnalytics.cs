@@ -51,7 +51,7 @@ public class TrackingAnalytics  : MonoBehaviour
             string skin = "random";
             if (!Game.User.m_randomSelection && Game.User.m_skins.Count > 0 && Game.User.m_skinSelected > 0)
             {
-                SkinSetting setting = Game.Data.m_skins.Find((SkinSetting f) => f.m_id == Game.User.m_skinSelected);
+                SkinSetting setting = Game.Data.m_skins.Find(f => f.m_id == Game.User.m_skinSelected);
                 if (setting != null)
                 {
                     skin = setting.m_name;
@@ -85,12 +85,12 @@ public class TrackingAnalytics  : MonoBehaviour
 
     public void HandleEvent(GameOverEvent p_event)
     {
-        // The casts truncate timer and score, so 12.9 seconds is reported as 12.
+        // The event's timer is already in whole seconds, so 12.9 seconds is reported as 12.
         EventHitBuilder eventHit = new EventHitBuilder().SetEventCategory("Game")
             .SetEventAction("End")
-            .SetEventValue((int)p_event.m_timer)
-            .SetCustomMetric(TrackingAnalytics.CUSTOM_METRIC_GAME_TIMER, (int)p_event.m_timer)
-            .SetCustomMetric(TrackingAnalytics.CUSTOM_METRIC_GAME_SCORE, (int)p_event.m_score)
+            .SetEventValue(p_event.m_timer)
+            .SetCustomMetric(TrackingAnalytics.CUSTOM_METRIC_GAME_TIMER, p_event.m_timer)
+            .SetCustomMetric(TrackingAnalytics.CUSTOM_METRIC_GAME_SCORE, p_event.m_score)
             .SetCustomMetric(TrackingAnalytics.CUSTOM_METRIC_GAME_CURRENCY, p_event.m_currencyCount)
             .SetCustomMetric(TrackingAnalytics.CUSTOM_METRIC_GAME_ITEM, p_event.m_itemCount)
             .SetCustomDimension(TrackingAnalytics.CUSTOM_DIMENSION_GAME_SCORE, p_event.m_score.ToString())

@@ -118,7 +118,7 @@ namespace Obdevel
             {
                 n--;
 
-                int k = (int)rnd.Next(n + 1);
+                int k = rnd.Next(n + 1);
                 T value = list[k];
                 list[k] = list[n];
                 list[n] = value;
