@@ -60,7 +60,7 @@ public class BlurSystem : MonoBehaviour
         {
             // The UI camera is turned off unless m_ignoreCameraUIDisable is set. The flag is
             // one-shot and reset right after.
-            _cameraUI.enabled = false || m_ignoreCameraUIDisable;
+            _cameraUI.enabled = m_ignoreCameraUIDisable;
             m_ignoreCameraUIDisable = false;
         }
 

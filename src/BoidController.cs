@@ -102,8 +102,7 @@ public class BoidController : MonoBehaviour
         // Walks backwards so indices stay valid if entries leave the list during the loop.
         for (int i = m_boids.Count - 1; i >= 0; i--)
         {
-            BoidFlocking boi = m_boids[i];
-            boi.DestroyBoid();
+            m_boids[i].DestroyBoid();
         }
     }
 

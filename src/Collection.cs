@@ -169,7 +169,6 @@ public class Collection : MonoBehaviour {
 	/// cell.
 	/// </summary>
 	void UpdateCurrent(int p_newIndex){
-		bool t_bool = true;
 		if (m_root != null) {
 			AudioSystem.PlaySFX("UIScrollStep");
 			if (_index > 0) {
@@ -208,8 +207,8 @@ public class Collection : MonoBehaviour {
 				m_lockedFacebook.SetActive (t_locked == false && t_setting.m_availability == Availability.Facebook);
 				m_lockedGame.SetActive (t_locked == false && (t_setting.m_availability == Availability.PromotedGame || t_setting.m_availability == Availability.RateGame));
 				m_lockedPay.SetActive (t_locked == false && (t_setting.m_availability == Availability.Pay || t_setting.m_availability == Availability.MiniGame));
-				m_play.SetActive (t_locked == t_bool);
-				m_share.SetActive (t_locked == t_bool);
+				m_play.SetActive (t_locked);
+				m_share.SetActive (t_locked);
 				m_shareLocked.SetActive (t_locked == false);
 				m_special.SetActive (t_locked == false && t_setting.m_availability == Availability.Special);
 				m_infoDownloadGame.SetActive (t_locked == false && t_setting.m_availability == Availability.PromotedGame);
