@@ -88,9 +88,8 @@ public class MinigameSystem : MonoBehaviour
     {
         NotificationSystem.Subscribe(this);
 
-        // -1 keeps the screen awake while the hook game runs; NewSkin sets -2 to restore the
-        // system setting.
-        Screen.sleepTimeout = -1;
+        // Keeps the screen awake while the hook game runs; NewSkin restores the system setting.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         Instance = this;
 
@@ -370,7 +369,7 @@ public class MinigameSystem : MonoBehaviour
         m_menu.SetActive(false);
         if (_popup == null)
         {
-            Screen.sleepTimeout = -2;
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
             AudioSystem.PlaySFX("SkinUnlock");
             _popup = Instantiate(m_popupNewSkin);
             _popup.GetComponent<Canvas>().worldCamera = Camera.main;

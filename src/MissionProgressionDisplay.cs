@@ -73,9 +73,9 @@ public class MissionProgressionDisplay: MonoBehaviour
             }
         }
 
-        // The timer shows for SessionWithTimer missions, or for a goal with value 0 once progress
+        // The timer shows for SessionWithTimer missions, or for a time goal once progress
         // has started, and only during an active, unfinished game.
-        this.m_rootTimer.SetActive((this._mission != null && !this._mission.Finished) && GameController.Started && GameController.IsGameOver == false && (this._mission.Data.m_type == MissionType.SessionWithTimer || ((int)this._mission.Data.m_goal == 0 && this._mission.m_progression > 0.0f)));
+        this.m_rootTimer.SetActive((this._mission != null && !this._mission.Finished) && GameController.Started && GameController.IsGameOver == false && (this._mission.Data.m_type == MissionType.SessionWithTimer || (this._mission.Data.m_goal == MissionGoal.Time && this._mission.m_progression > 0.0f)));
 
         if (this._mission != null && !this._mission.Finished && GameController.Started)
         {

@@ -265,9 +265,8 @@ public class MissionSystem : MonoBehaviour
                     }
                 }
 
-                // Goal value 0 is a time goal: progress counts seconds of play that is not paused
-                // or over.
-                if ((int)mission.Data.m_goal == 0 && GameController.Started && GameController.IsPaused == false && GameController.IsGameOver == false)
+                // A time goal's progress counts seconds of play that is not paused or over.
+                if (mission.Data.m_goal == MissionGoal.Time && GameController.Started && GameController.IsPaused == false && GameController.IsGameOver == false)
                 {
                     if (mission.m_progression < mission.Data.m_goalValue)
                     {

@@ -248,7 +248,13 @@ namespace UnityEngine
         public static int width { get { return 1080; } }
         public static int height { get { return 1920; } }
         public static float dpi { get { return 320f; } }
-        public static int sleepTimeout { get; set; } = -2;
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
     }
 
     public class Renderer : Component
