@@ -200,20 +200,19 @@ public class Collection : MonoBehaviour {
 				if(m_new!=null)
 					m_new.SetActive (t_setting.m_id == Game.User.m_newSkin);
 				m_display.SetSetting (t_setting);
-				// t_locked is true when the user owns the skin. Play and share show for owned
-				// skins, the lock panels for unowned ones.
-				bool t_locked = Game.User.m_skins.Contains (t_setting.m_id);
-				m_locked.SetActive (t_locked == false && t_setting.m_availability == Availability.Special);
-				m_lockedFacebook.SetActive (t_locked == false && t_setting.m_availability == Availability.Facebook);
-				m_lockedGame.SetActive (t_locked == false && (t_setting.m_availability == Availability.PromotedGame || t_setting.m_availability == Availability.RateGame));
-				m_lockedPay.SetActive (t_locked == false && (t_setting.m_availability == Availability.Pay || t_setting.m_availability == Availability.MiniGame));
-				m_play.SetActive (t_locked);
-				m_share.SetActive (t_locked);
-				m_shareLocked.SetActive (t_locked == false);
-				m_special.SetActive (t_locked == false && t_setting.m_availability == Availability.Special);
-				m_infoDownloadGame.SetActive (t_locked == false && t_setting.m_availability == Availability.PromotedGame);
-				m_infoRateGame.SetActive (t_locked == false && t_setting.m_availability == Availability.RateGame);
-				m_infoFacebook.SetActive (t_locked == false && t_setting.m_availability == Availability.Facebook);
+				// Play and share show for owned skins, the lock panels for unowned ones.
+				bool t_owned = Game.User.m_skins.Contains (t_setting.m_id);
+				m_locked.SetActive (t_owned == false && t_setting.m_availability == Availability.Special);
+				m_lockedFacebook.SetActive (t_owned == false && t_setting.m_availability == Availability.Facebook);
+				m_lockedGame.SetActive (t_owned == false && (t_setting.m_availability == Availability.PromotedGame || t_setting.m_availability == Availability.RateGame));
+				m_lockedPay.SetActive (t_owned == false && (t_setting.m_availability == Availability.Pay || t_setting.m_availability == Availability.MiniGame));
+				m_play.SetActive (t_owned);
+				m_share.SetActive (t_owned);
+				m_shareLocked.SetActive (t_owned == false);
+				m_special.SetActive (t_owned == false && t_setting.m_availability == Availability.Special);
+				m_infoDownloadGame.SetActive (t_owned == false && t_setting.m_availability == Availability.PromotedGame);
+				m_infoRateGame.SetActive (t_owned == false && t_setting.m_availability == Availability.RateGame);
+				m_infoFacebook.SetActive (t_owned == false && t_setting.m_availability == Availability.Facebook);
 				// Skins 34 and 33 always get these badges, owned or not.
 				m_doubleMinigame.SetActive (t_setting.m_id == 34);
 				m_doubleCurrency.SetActive (t_setting.m_id == 33);

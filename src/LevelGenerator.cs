@@ -113,14 +113,14 @@ public class LevelGenerator : MonoBehaviour
 		float y = 0f;
 		if(p_excludeScreen)
 		{
-			// z values 0 to 7 map to the eight outer cells of a 3x3 grid; e.g. z 4 gives positive
-			// x and a y near the center.
-			int z = Random.Range(0, 8);
-			if(z == 0 || z == 3 || z == 5)
+			// Cells 0 to 7 are the eight outer cells of a 3x3 grid; e.g. cell 4 gives positive x
+			// and a y near the center.
+			int cell = Random.Range(0, 8);
+			if(cell == 0 || cell == 3 || cell == 5)
 			{
 				x = Random.Range(-m_distanceMax, -m_distanceMin);
 			}
-			else if(z == 1 || z == 6)
+			else if(cell == 1 || cell == 6)
 			{
 				x = Random.Range(-m_distanceMin, m_distanceMin);
 			}
@@ -128,11 +128,11 @@ public class LevelGenerator : MonoBehaviour
 			{
 				x = Random.Range(m_distanceMin, m_distanceMax);
 			}
-			if(z == 0 || z == 1 || z == 2)
+			if(cell == 0 || cell == 1 || cell == 2)
 			{
 				y = Random.Range(m_distanceMin, m_distanceMax);
 			}
-			else if(z == 3 || z == 4)
+			else if(cell == 3 || cell == 4)
 			{
 				y = Random.Range(-m_distanceMin, m_distanceMin);
 			}

@@ -13,7 +13,7 @@ public class MissionProgressionDisplay: MonoBehaviour
 	public Text m_textTimer;
 	public GameObject m_rootTimer;
 	private Mission _mission;
-	private int _lastimer = -1;
+	private int _lastTimer = -1;
 
     void Start()
     {
@@ -95,10 +95,10 @@ public class MissionProgressionDisplay: MonoBehaviour
 
 			// The text is rebuilt only when the whole second changes, which avoids a string
 			// allocation each frame.
-			if (this._lastimer != timer)
+			if (this._lastTimer != timer)
 			{
 				m_textTimer.text = string.Format("{0:##0}s", timer);
-				this._lastimer = timer;
+				this._lastTimer = timer;
 			}
 		}
 	}
