@@ -1,4 +1,4 @@
-// Rules behind the currency, the save, gifts, the ad reward bag and the store (J1, J2, J5, J6, J10).
+// Rules behind the currency, the save, gifts, the ad reward bag and the store.
 using System;
 using System.IO;
 using System.Linq;
@@ -14,7 +14,7 @@ public class EconomyRuleTests : GameTest
         Game.User.m_nextGiftTimestamp = Obdevel.Utils.Timestamp() - 1;
     }
 
-    // J2: AddCurrency doubles both totals with skin 33, clamps only m_currency to 0..99999999.
+    // AddCurrency doubles both totals with skin 33, clamps only m_currency to 0..99999999.
     [Fact]
     public void AddCurrency_DoublesWithSkin33_AndClampsCurrency()
     {
@@ -39,7 +39,7 @@ public class EconomyRuleTests : GameTest
         Assert.Equal(0, user.m_currency);
     }
 
-    // J1: the minigame's legacy m_newFish / m_fishing… keys fill the m_newSkin / m_minigame… fields.
+    // The minigame's legacy m_newFish / m_fishing… keys fill the m_newSkin / m_minigame… fields.
     [Fact]
     public void Save_LegacyMinigameKeysAreRenamedOnLoad()
     {
@@ -53,7 +53,7 @@ public class EconomyRuleTests : GameTest
         Assert.Equal(4, user.m_minigameCount);
     }
 
-    // J1: a save encrypted with another key, or not encrypted at all, does not load: it throws.
+    // A save encrypted with another key, or not encrypted at all, does not load: it throws.
     [Fact]
     public void Save_WrongKeyOrPlainTextFailsToLoad()
     {
@@ -67,7 +67,7 @@ public class EconomyRuleTests : GameTest
         Assert.Equal(0, Game.User.m_currency);
     }
 
-    // J5: waits of 180 s, 600 s then 3 h; 500 first; a bag of 8 paying 1850; nothing while waiting.
+    // Waits of 180 s, 600 s then 3 h; 500 first; a bag of 8 paying 1850; nothing while waiting.
     [Fact]
     public void Gifts_WaitsFirstRewardBagAndNotReady()
     {
@@ -100,7 +100,7 @@ public class EconomyRuleTests : GameTest
         Assert.Equal(9, Game.User.m_giftCounter);
     }
 
-    // J6: each cycle of 8 ad rewards is seven 150s and one 300, refilled when empty.
+    // Each cycle of 8 ad rewards is seven 150s and one 300, refilled when empty.
     [Fact]
     public void AdRewards_CycleOfEightPays1350()
     {
@@ -114,7 +114,7 @@ public class EconomyRuleTests : GameTest
         Assert.Equal(16, Game.User.m_adRewardCounter);
     }
 
-    // J10: every Pay or Normal skin but skin 1 is a product with its catalogue price, no other
+    // Every Pay or Normal skin but skin 1 is a product with its catalogue price, no other
     // skin is (#ERR); a product other than 45 keeps its own id in the store.
     [Fact]
     public void Store_ProductListFromSkinAvailability()

@@ -1,4 +1,4 @@
-// One short test per job J1-J23 of PLAN.md, through the example's scenes, frames and taps.
+// One short test per job of the game, through the example's scenes, frames and taps.
 using System;
 using System.IO;
 using System.Linq;
@@ -58,10 +58,10 @@ public class JobTests : GameTest
         return string.Join(",", Enumerable.Range(0, stack.childCount).Select(stack.GetChild).Where(t => t.gameObject.activeSelf).Select(t => t.name));
     }
 
-    // J1: Game wakes once and persists, saves encrypted on change events and on app pause, and
+    // Game wakes once and persists, saves encrypted on change events and on app pause, and
     // reads the save back with the legacy m_fish... keys renamed; missions, analytics, language.
     [Fact]
-    public void J01_StartAndSave_PersistsAndRoundTripsTheEncryptedSave()
+    public void StartAndSave_PersistsAndRoundTripsTheEncryptedSave()
     {
         Assert.NotNull(Find<TrackingAnalytics>());
         Game game = Find<Game>();
@@ -88,11 +88,11 @@ public class JobTests : GameTest
         Assert.True(Game.User.MissionCurrent.Success);
     }
 
-    // J2: a touch starts the 4 s countdown, the school turns with the right button held, and the
+    // A touch starts the 4 s countdown, the school turns with the right button held, and the
     // run ends at one fish left: game-over screen, best score, counters and play time saved,
     // score on the leaderboard. The score is on screen during the run and counts up at game over.
     [Fact]
-    public void J02_PlayARun_EndsWithGameOverSavedAndReported()
+    public void PlayARun_EndsWithGameOverSavedAndReported()
     {
         int reported = Social.Scores("YOUR_LEADERBOARD_ID").Count;
         Touch();
@@ -124,10 +124,10 @@ public class JobTests : GameTest
         Assert.Equal(GameController.Score, Social.Scores("YOUR_LEADERBOARD_ID").Skip(reported).Single());
     }
 
-    // J3: the pause button pauses a run (timeline speed 0) behind the main camera's blur, the
+    // The pause button pauses a run (timeline speed 0) behind the main camera's blur, the
     // resume button resumes it.
     [Fact]
-    public void J03_PauseAndResume_StopsAndRestartsTheRun()
+    public void PauseAndResume_StopsAndRestartsTheRun()
     {
         StartRun();
         Tap<PauseMenu>(p => p.Pause());
@@ -148,10 +148,10 @@ public class JobTests : GameTest
         Assert.True(GameController.CurrentTime > time);
     }
 
-    // J4: the current mission progresses from captures during a run, succeeds once with an
+    // The current mission progresses from captures during a run, succeeds once with an
     // info-bar message, and is claimed at the menu with its popup and reward.
     [Fact]
-    public void J04_Missions_ProgressSucceedAndAreClaimed()
+    public void Missions_ProgressSucceedAndAreClaimed()
     {
         RestartWith(u => u.m_missions.Add(new Mission(Scenes.Data.m_missions[6]))); // capture 3 fish
         PlayRun(30);
@@ -171,10 +171,10 @@ public class JobTests : GameTest
         Assert.Null(Game.User.MissionCurrent);
     }
 
-    // J5: the first gift pays 500 with a popup, then waits 180 s (a reminder is scheduled when the
+    // The first gift pays 500 with a popup, then waits 180 s (a reminder is scheduled when the
     // app pauses); the popup's ad doubles it; the next gift comes from the bag and waits 600 s.
     [Fact]
-    public void J05_Gifts_ClaimDoubleWaitAndRemind()
+    public void Gifts_ClaimDoubleWaitAndRemind()
     {
         RestartWith(u => u.m_gameCounter = 2); // the double offer needs more than one game
         Assert.Equal("GiftPanel", Panels());
@@ -196,9 +196,9 @@ public class JobTests : GameTest
         Assert.InRange(GiftSystem.RemainingTime, 598, 600);
     }
 
-    // J6: the ad reward panel's video pays from the shuffled bag, with its popup and the count.
+    // The ad reward panel's video pays from the shuffled bag, with its popup and the count.
     [Fact]
-    public void J06_AdReward_WatchingPaysFromTheBag()
+    public void AdReward_WatchingPaysFromTheBag()
     {
         RestartWith(u => { u.m_minigameCount = 1; u.m_gameCounter = 2; u.m_currency = 400; u.m_nextGiftTimestamp = Now + 1000; });
         Assert.Equal("AdRewardPanel", Panels());
@@ -211,10 +211,10 @@ public class JobTests : GameTest
         Assert.Contains("\"m_adWatchCount\":1", SavedJson());
     }
 
-    // J7: InfoStack shows the ready gift, the affordable minigame, or after a minigame the
+    // InfoStack shows the ready gift, the affordable minigame, or after a minigame the
     // rotation mission, share, gift, promote.
     [Fact]
-    public void J07_InfoPanel_ChoosesByPriority()
+    public void InfoPanel_ChoosesByPriority()
     {
         Assert.Equal("GiftPanel", Panels());
         RestartWith(u => { u.m_currency = 600; u.m_nextGiftTimestamp = Now + 1000; });
@@ -229,10 +229,10 @@ public class JobTests : GameTest
         Assert.Equal("PromotePanel", Panels());
     }
 
-    // J8: the minigame opens when affordable and is paid once for a double tap; a new player gets
+    // The minigame opens when affordable and is paid once for a double tap; a new player gets
     // one slot with a new skin; diving catches it and the new skin is awarded with its popup and saved.
     [Fact]
-    public void J08_Minigame_PayDiveAndWinANewSkin()
+    public void Minigame_PayDiveAndWinANewSkin()
     {
         RestartWith(u => { u.m_currency = 600; u.m_nextGiftTimestamp = Now + 1000; });
         Tap<MinigameController>(m => m.OpenMinigame());
@@ -255,11 +255,11 @@ public class JobTests : GameTest
         Assert.Contains("\"m_skins\":[1," + Game.User.m_newSkin + "]", SavedJson());
     }
 
-    // J9: the collection's carousel has the random page and a page per skin, and a drag snaps to
+    // The collection's carousel has the random page and a page per skin, and a drag snaps to
     // the nearest page; a promoted skin's page offers its link, which unlocks it; selecting it
     // saves and reloads with that skin.
     [Fact]
-    public void J09_Collection_UnlockAndSelectASkin()
+    public void Collection_UnlockAndSelectASkin()
     {
         RestartWith(u => u.m_gameCounter = 1);
         Named("CollectionScreen").SetActive(true); // the menu's collection button
@@ -292,11 +292,11 @@ public class JobTests : GameTest
         Assert.Equal(50, GameController.Skin.m_id);
     }
 
-    // J10: the store's products come from the skins (45 is "45b" on Google Play), priced from its
+    // The store's products come from the skins (45 is "45b" on Google Play), priced from its
     // catalogue; an unpaid purchase, of a MiniGame or a Pay skin, grants nothing; a paid one grants
     // the skin, saves and reloads with its popup; on the Apple store a restore gives it back.
     [Fact]
-    public void J10_InAppPurchase_OnlyAPaidPurchaseGrantsTheSkin()
+    public void InAppPurchase_OnlyAPaidPurchaseGrantsTheSkin()
     {
         string log = CaptureConsole(() => RestartWith(u => u.m_gameCounter = 1));
         Assert.Contains("[Store] GooglePlay initialized with 11 products", log);
@@ -334,9 +334,9 @@ public class JobTests : GameTest
         Assert.Contains(45, Game.User.m_skins);
     }
 
-    // J11: milestones queue their skins; one popup at a time, the next when it closes.
+    // Milestones queue their skins; one popup at a time, the next when it closes.
     [Fact]
-    public void J11_MilestoneSkins_OnePopupAtATime()
+    public void MilestoneSkins_OnePopupAtATime()
     {
         RestartWith(u => { u.m_shareCount = 5; u.m_giftCounter = 20; });
         Assert.Single(All<Popup>());
@@ -349,9 +349,9 @@ public class JobTests : GameTest
         Assert.Equal(new[] { 1, 32, 68 }, Game.User.m_skins);
     }
 
-    // J12: the promote panel shows an unowned promoted skin and unlocks it through its link.
+    // The promote panel shows an unowned promoted skin and unlocks it through its link.
     [Fact]
-    public void J12_Promote_UnlockThroughTheLink()
+    public void Promote_UnlockThroughTheLink()
     {
         int[] owned = Scenes.Data.m_skins.Select(s => s.m_id).Where(id => id != 50).ToArray();
         RestartWith(u => { u.m_skins.AddRange(owned.Skip(1)); u.m_minigameCount = 1; u.m_gameCounter = 1; u.m_nextGiftTimestamp = Now + 1000; });
@@ -374,10 +374,10 @@ public class JobTests : GameTest
         Assert.Equal("MissionPanel", Panels());
     }
 
-    // J13: sharing a new best score writes the screenshot, counts the share, closes the view; the
+    // Sharing a new best score writes the screenshot, counts the share, closes the view; the
     // menu's score then counts up to the run's.
     [Fact]
-    public void J13_ShareScore_ScreenshotCountAndClose()
+    public void ShareScore_ScreenshotCountAndClose()
     {
         RestartWith(u => u.m_bestScore = 1);
         PlayRun(30);
@@ -394,10 +394,10 @@ public class JobTests : GameTest
         Assert.Equal(GameController.Score.ToString(), TextOf("GameOverScore"));
     }
 
-    // J14: the English file is loaded (a missing language keeps it, a missing key shows itself);
+    // The English file is loaded (a missing language keeps it, a missing key shows itself);
     // LocalizedText and Localize show their keys' strings.
     [Fact]
-    public void J14_Localization_LoadsAndLocalizesTexts()
+    public void Localization_LoadsAndLocalizesTexts()
     {
         Assert.Equal(SystemLanguage.English, LanguageManager.CurrentLanguage);
         LanguageManager.SetLanguage(SystemLanguage.French);
@@ -411,10 +411,10 @@ public class JobTests : GameTest
         Assert.Equal("Mission", Named("PauseScreen").GetComponentInChildren<Localize>(true).m_text.text);
     }
 
-    // J15: music per scene; a tap clicks; the mute button mutes and saves; ads mute all, then
+    // Music per scene; a tap clicks; the mute button mutes and saves; ads mute all, then
     // the player's setting comes back.
     [Fact]
-    public void J15_Audio_MusicClicksMuteAndAds()
+    public void Audio_MusicClicksMuteAndAds()
     {
         RestartWith(u => { u.m_minigameCount = 1; u.m_gameCounter = 2; u.m_currency = 400; u.m_nextGiftTimestamp = Now + 1000; });
         AudioSource music = Find<AudioSystem>().m_music;
@@ -434,10 +434,10 @@ public class JobTests : GameTest
         Assert.Equal("MusicMinigame", music.clip.name);
     }
 
-    // J16: a reward popup blurs the main camera (a frozen blurred frame) and hides the UI camera;
+    // A reward popup blurs the main camera (a frozen blurred frame) and hides the UI camera;
     // closing it stops the blur.
     [Fact]
-    public void J16_Blur_APopupBlursUntilClosed()
+    public void Blur_APopupBlursUntilClosed()
     {
         Camera main = Camera.main;
         BlurBrightness blur = main.GetComponent<BlurBrightness>();
@@ -454,10 +454,10 @@ public class JobTests : GameTest
         Assert.Equal(mask, main.cullingMask);
     }
 
-    // J17: the player signs in at start; the leaderboard button opens the leaderboard (the report at
-    // game over is J2's).
+    // The player signs in at start; the leaderboard button opens the leaderboard (the report at
+    // game over is checked with a run).
     [Fact]
-    public void J17_Leaderboard_SignInAndOpen()
+    public void Leaderboard_SignInAndOpen()
     {
         string log = CaptureConsole(() => RestartWith(u => u.m_gameCounter = 1));
         Assert.Contains("[Social] local user signed in", log);
@@ -465,9 +465,9 @@ public class JobTests : GameTest
         Assert.Contains("[Social] leaderboard ", log);
     }
 
-    // J18: TrackingAnalytics sends a hit for the events it handles, in later scenes too.
+    // TrackingAnalytics sends a hit for the events it handles, in later scenes too.
     [Fact]
-    public void J18_Analytics_HitsForHandledEvents()
+    public void Analytics_HitsForHandledEvents()
     {
         string log = CaptureConsole(() => Tap<GiftController>(g => g.Claim()));
         Assert.Contains("[Analytics] event category=Reward action=Gift", log);
@@ -476,11 +476,11 @@ public class JobTests : GameTest
         Assert.Contains("[Analytics] event category=Game action=Start", log);
     }
 
-    // J19: on Android the back key sends the app to the background (the gift reminder is
+    // On Android the back key sends the app to the background (the gift reminder is
     // scheduled) and it goes on; resuming after the threshold reloads SceneGame and cancels the
     // reminder; elsewhere the back key quits.
     [Fact]
-    public void J19_AppLifecycle_BackKeyAndLongBackground()
+    public void AppLifecycle_BackKeyAndLongBackground()
     {
         Game.User.m_nextGiftTimestamp = Now + 1000;
         GameController controller = Find<GameController>();
@@ -507,10 +507,10 @@ public class JobTests : GameTest
         Assert.True(Engine.QuitRequested);
     }
 
-    // J20: scene helpers: currency and best score labels, the control hint leaving after the
+    // Scene helpers: currency and best score labels, the control hint leaving after the
     // first touch, the school center following the school, the background's gradient.
     [Fact]
-    public void J20_SceneHelpers_DoWhatTheirCodeSays()
+    public void SceneHelpers_DoWhatTheirCodeSays()
     {
         RestartWith(u => { u.m_currency = 1234; u.m_bestScore = 56; u.m_gameCounter = 1; });
         Assert.Equal("1 234", TextOf("CurrencyText"));
@@ -522,9 +522,9 @@ public class JobTests : GameTest
         Assert.Equal(BoidController.m_playerBoidController.flockCenter, Named("SchoolCenter").transform.position);
     }
 
-    // J21: Obdevel.Utils formats numbers, times and colours, stamps time, shuffles, checks tablets.
+    // Obdevel.Utils formats numbers, times and colours, stamps time, shuffles, checks tablets.
     [Fact]
-    public void J21_Utils_FormatAndHelpers()
+    public void Utils_FormatAndHelpers()
     {
         Assert.Equal("0", Utils.FormatNumber(0));
         Assert.Equal("1 234 567", Utils.FormatNumber(1234567));
@@ -539,9 +539,9 @@ public class JobTests : GameTest
         Assert.True(Utils.IsTablet());
     }
 
-    // J22: Sticker.CopyFrom copies the fields, names the asset, shares the frames, takes the index.
+    // Sticker.CopyFrom copies the fields, names the asset, shares the frames, takes the index.
     [Fact]
-    public void J22_Sticker_CopyFrom()
+    public void Sticker_CopyFrom()
     {
         Sticker source = ScriptableObject.CreateInstance<Sticker>();
         source.Name = "Wave";
@@ -556,10 +556,10 @@ public class JobTests : GameTest
         Assert.Same(source.Frames, copy.Frames);
     }
 
-    // J23: the capture-capabilities response over the native stand-in: no wrapper for a zero
+    // The capture-capabilities response over the native stand-in: no wrapper for a zero
     // pointer, status, success, data, and disposal of the native object.
     [Fact]
-    public void J23_CaptureCapabilitiesResponse_ReadsAndDisposes()
+    public void CaptureCapabilitiesResponse_ReadsAndDisposes()
     {
         Assert.Null(GetCaptureCapabilitiesResponse.FromPointer(IntPtr.Zero));
         IntPtr pointer = VideoManager.CreateCaptureCapabilitiesResponse(CommonErrorStatus.ResponseStatus.VALID, new NativeVideoCapabilities(true, false, true));

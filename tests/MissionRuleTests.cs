@@ -1,4 +1,4 @@
-// Rules behind the mission stack (J4) and the menu's info panel choice (J7).
+// Rules behind the mission stack and the menu's info panel choice.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -36,7 +36,7 @@ public class MissionRuleTests : GameTest
         return new[] { 1, 2, 3 }.Select(d => p_stack.Count(m => m.m_difficulty == d)).ToArray();
     }
 
-    // J4: the tutorial stack while fewer than 3 missions are done, reached when the wait expires.
+    // The tutorial stack while fewer than 3 missions are done, reached when the wait expires.
     [Fact]
     public void Stack_TutorialFromExpiredWait()
     {
@@ -50,7 +50,7 @@ public class MissionRuleTests : GameTest
         Assert.Equal(new[] { "Mission 01", "Mission 07", "Mission 13" }, NewStack(2, 5000).Select(m => m.m_name).OrderBy(n => n));
     }
 
-    // J4: 5 easy, 2 medium, 1 hard; medium falls back to easy under 300, hard to medium under 600.
+    // 5 easy, 2 medium, 1 hard; medium falls back to easy under 300, hard to medium under 600.
     [Fact]
     public void Stack_DifficultyTemplateWithBestScoreFallbacks()
     {
@@ -63,7 +63,7 @@ public class MissionRuleTests : GameTest
         Assert.Equal(new[] { 5, 2, 1 }, Difficulties(NewStack(10, 600)));
     }
 
-    // J4: progress stops at the goal (a score mission passed by a capture) and a success is
+    // Progress stops at the goal (a score mission passed by a capture) and a success is
     // counted once.
     [Fact]
     public void Progress_CappedAtGoalAndSuccessCountedOnce()
@@ -85,7 +85,7 @@ public class MissionRuleTests : GameTest
         Assert.True(Named("InfoSuccess").activeSelf);
     }
 
-    // J4: a timed mission not done in time fails (failure message); the next delayed start resets the session.
+    // A timed mission not done in time fails (failure message); the next delayed start resets the session.
     [Fact]
     public void TimedFailure_ThenDelayedStartResetsSession()
     {
@@ -126,7 +126,7 @@ public class MissionRuleTests : GameTest
         return Named(p_panel).activeSelf;
     }
 
-    // J7: a successful mission beats a ready gift; a ready gift beats the minigame; the minigame
+    // A successful mission beats a ready gift; a ready gift beats the minigame; the minigame
     // panel replaces the rotation's panel when affordable, unless every Normal (MiniGame) skin is
     // owned.
     [Fact]

@@ -1,5 +1,5 @@
-// Rules behind skins and the minigame (J8, J9), localization (J14), the carousel (J20), the blur
-// (J16) and the number and time formats (J21).
+// Rules behind skins and the minigame, localization, the carousel, the blur and the number and
+// time formats.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -14,7 +14,7 @@ public class RuleTests : GameTest
         return new HashSet<int>(Enumerable.Range(0, 300).Select(i => RandomSkin.GetRandom(p_new, p_miniGameOnly).m_id));
     }
 
-    // J8/J9: owned and unowned pools, the MiniGame-only draw, and m_skins[0] for an empty pool.
+    // Owned and unowned pools, the MiniGame-only draw, and m_skins[0] for an empty pool.
     [Fact]
     public void RandomSkin_DrawsFromOwnedNewAndMiniGamePools()
     {
@@ -43,7 +43,7 @@ public class RuleTests : GameTest
         return Find<MinigameSystem>();
     }
 
-    // J8: slots by skins owned (<=1: slot 3; <=10: 2-4; <=30: 1-4; more: all five); the slots of
+    // Slots by skins owned (<=1: slot 3; <=10: 2-4; <=30: 1-4; more: all five); the slots of
     // the new-skin template draw unowned MiniGame skins, the others owned ones (here skin 1).
     [Fact]
     public void Minigame_SlotsBySkinsOwned()
@@ -83,7 +83,7 @@ public class RuleTests : GameTest
         Seconds(3f);
     }
 
-    // J8: an owned catch offers the retry (pay or ad, free with skin 34) once per round, then the
+    // An owned catch offers the retry (pay or ad, free with skin 34) once per round, then the
     // popup.
     [Fact]
     public void Minigame_RetryChoiceOnOwnedCatch()
@@ -128,7 +128,7 @@ public class RuleTests : GameTest
         }
     }
 
-    // J14: an empty or missing key has no string, and GetStringForKey gives "" for it.
+    // An empty or missing key has no string, and GetStringForKey gives "" for it.
     [Fact]
     public void Language_EmptyKeyGivesEmptyString()
     {
@@ -139,7 +139,7 @@ public class RuleTests : GameTest
         Assert.True(LanguageManager.HasStringForKey("title.mission"));
     }
 
-    // J9/J20: the carousel opens on the selected skin's page; a drag lands on the nearest page.
+    // The carousel opens on the selected skin's page; a drag lands on the nearest page.
     [Fact]
     public void ScrollSnap_PageLookup()
     {
@@ -166,7 +166,7 @@ public class RuleTests : GameTest
         return material.GetColor("_MultiplyColor");
     }
 
-    // J16: Desaturate greys and dims to 90%, Dark dims to 85%, Normal is neutral; NoBlur stops.
+    // Desaturate greys and dims to 90%, Dark dims to 85%, Normal is neutral; NoBlur stops.
     // Another mode while blurred freezes a new frame in its colours.
     [Fact]
     public void Blur_ModeColours()
@@ -195,7 +195,7 @@ public class RuleTests : GameTest
         Assert.False(blur.enabled);
     }
 
-    // J21: FormatNumber groups by three with spaces, sign kept; FormatTime switches unit at 60 s
+    // FormatNumber groups by three with spaces, sign kept; FormatTime switches unit at 60 s
     // and 1 h and drops whole days.
     [Fact]
     public void Utils_FormatNumberAndTimeEdges()
