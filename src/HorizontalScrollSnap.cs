@@ -40,7 +40,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
 
 		_lerp = false;
 
-		_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / (float)(_screens - 1);
+		_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / (_screens - 1);
 	}
 
 	public void AddChild (GameObject GO)
@@ -50,7 +50,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
 		_scroll_rect.horizontalNormalizedPosition = 0;
 		GO.transform.SetParent (_screensContainer);
 		DistributePages ();
-		_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / (float)(_screens - 1);
+		_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / (_screens - 1);
 	}
 
 	void Update ()
@@ -168,7 +168,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
 		if (_currentScreen > _screens - 1) {
 			_currentScreen = _screens - 1;
 		}
-		_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / (float)(_screens - 1);
+		_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / (_screens - 1);
 	}
 
 	public void OnValueChanged(Vector2 p_scrollPos){
