@@ -20,10 +20,8 @@ public class NextGiftTimer : MonoBehaviour {
     /// </summary>
     void UpdateDisplay(){
 
-		// Same difference as GiftSystem.RemainingTime, but nothing is hidden at zero; an overdue
-		// gift shows 0.
-		int now=Obdevel.Utils.Timestamp();
-		int remaining=Mathf.Max(Game.User.m_nextGiftTimestamp-now, 0);
+		// Nothing is hidden at zero; an overdue gift shows 0.
+		int remaining=Mathf.Max(GiftSystem.RemainingTime, 0);
 		if(m_text!=null){
 			m_text.text=LanguageManager.GetStringForKey("gift.next").Replace("[T]",Obdevel.Utils.FormatTime(remaining));
 		}

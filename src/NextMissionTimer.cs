@@ -14,9 +14,8 @@ public class NextMissionTimer : MonoBehaviour
 
     void UpdateDisplay()
     {
-        int now = Utils.Timestamp();
         // 0 once the time is past or no timer is set.
-        int nextMissionTime = Mathf.Max(Game.User.m_nextMissionTimestamp - now, 0);
+        int nextMissionTime = Mathf.Max(MissionSystem.RemainingTime, 0);
         // display next timer trough the text element
         if (this.m_text != null)
         {
